@@ -1,0 +1,9 @@
+namespace Poly2Tri
+{
+    public enum Orientation
+    {
+        CW,
+        CCW,
+        Collinear
+    }
+}

@@ -1,0 +1,6 @@
+namespace RenvaTra.Applications
+{
+    public interface IApplicationLoadState {
+        void BeginLoad(ChainReactions.ChainReaction pChainReaction, IApplicationState pNextState);
+    }
+}

@@ -1,0 +1,7 @@
+namespace RenvaTra.Applications
+{
+    public interface ITryGetDependency
+    {
+        bool TryGetDependency<TDependency>(out TDependency dependency);
+    }
+}

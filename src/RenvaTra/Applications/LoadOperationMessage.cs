@@ -1,0 +1,6 @@
+namespace RenvaTra.Applications
+{
+    public enum LoadOperationMessage {
+		DO_PRELOAD_STATE
+    }
+}

@@ -1,0 +1,6 @@
+namespace RenvaTra.ChainReactions
+{
+    public interface IChainReactionTimeEvent : IChainReactionEvent {
+        ChainReaction chainReaction { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace RenvaTra.InCommon
+{
+    public interface IDisposableObject
+    {
+        void Dispose();
+        bool isDisposed { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace RenvaTra.Modules.AntsGameModules
+{
+    public interface IDirectionSetter
+    {
+        float GetDirection();
+    }
+}

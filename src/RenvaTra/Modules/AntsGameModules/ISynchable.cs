@@ -1,0 +1,5 @@
+namespace RenvaTra.Modules.AntsGameModules {
+    public interface ISynchable {
+        void Synch(float time);
+    }
+}

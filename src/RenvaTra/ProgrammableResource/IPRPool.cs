@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace RenvaTra.ProgrammableResource
+{
+    public interface IPRPool {
+        void CreatePool(Transform pPlaceToLive);
+        void DestroyHome();
+        bool exists { get; }
+        void Teardown();
+    }
+}

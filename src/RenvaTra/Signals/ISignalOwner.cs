@@ -1,0 +1,7 @@
+namespace RenvaTra.Signals
+{
+	public interface ISignalOwner
+	{
+		SignalObject internalSignal { get; set; }
+	}
+}

@@ -34,6 +34,11 @@ namespace RenvaTra.Applications
           yield break;
         }
       }
+      else
+      {
+        // Not cached yet: the loader's callback sets module.
+        yield return loader;
+      }
 
       yield return module.LoadModule();
     }

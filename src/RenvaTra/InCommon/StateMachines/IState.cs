@@ -1,0 +1,9 @@
+namespace RenvaTra.InCommon.StateMachines
+{
+    public interface IState
+    {
+        void Begin();
+        void Update();
+        void End();
+    }
+}

@@ -1,0 +1,9 @@
+namespace RenvaTra.Signals
+{
+	/// <summary>
+	/// The signal a signal owner holds.
+	/// </summary>
+	public class SignalObject
+	{
+	}
+}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class SceneAutoLoader : MonoBehaviour {
     [SerializeField]
@@ -9,6 +10,11 @@ public class SceneAutoLoader : MonoBehaviour {
         if (!Application.isEditor || FindObjectOfType<RenvaTra.Ants.Main>() != null)
         {
             Destroy(gameObject);
+        }
+        else
+        {
+            // In the editor without a Main, the scene that holds it is loaded.
+            SceneManager.LoadSceneAsync(loadSceneName);
         }
     }
 }

@@ -90,6 +90,8 @@ namespace UnityEngine
             Time.frameCount = 0;
             Input.Clear();
             Application.quitRequested = false;
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Application.openedURL = null;
         }
     }
 
@@ -302,7 +304,7 @@ namespace UnityEngine
 
     public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
 
-    public static class Application
+    public static partial class Application
     {
         /// <summary>
         /// False, as in a built player; a test may set it to act as the editor.

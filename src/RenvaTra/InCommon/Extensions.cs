@@ -23,5 +23,16 @@ namespace RenvaTra.InCommon
         {
             return Array.Find(array, match);
         }
+
+        /// <summary>
+        /// Logs an error naming the field and its owner when the field's value is null.
+        /// </summary>
+        public static void AssertNotNull<T>(this Component owner, T value, string fieldName) where T : UnityEngine.Object
+        {
+            if (value == null)
+            {
+                Debug.LogError(owner.transform.FullName() + ": " + fieldName + " is null", owner);
+            }
+        }
     }
 }

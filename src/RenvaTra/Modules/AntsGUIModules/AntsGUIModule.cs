@@ -1,10 +1,7 @@
 using RenvaTra.ProgrammableValidation;
-using RenvaTra.StoryTellers;
 using RenvaTra.ChainReactions;
 using RenvaTra.Applications;
 using RenvaTra.InCommon;
-using RenvaTra.Modules.LocomotionModules;
-using RenvaTra.Transactions;
 using RenvaTra.Modules.AntsSessionModules;
 using RenvaTra.Modules.AntsGameModules;
 using UnityEngine.UI;

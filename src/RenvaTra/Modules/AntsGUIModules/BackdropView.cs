@@ -1,5 +1,4 @@
 using UnityEngine;
-using RenvaTra.StoryTellers;
 using RenvaTra.ProgrammableValidation;
 using RenvaTra.InCommon;
 using RenvaTra.Modules.AntsGameModules;

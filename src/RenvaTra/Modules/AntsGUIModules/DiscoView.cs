@@ -2,7 +2,6 @@ using UnityEngine.UI;
 using UnityEngine;
 using RenvaTra.InCommon;
 using RenvaTra.ProgrammableValidation;
-using RenvaTra.Modules.DynamicContentModules;
 namespace RenvaTra.Modules.AntsGUIModules
 {
     /// <summary>

@@ -6,11 +6,9 @@ using RenvaTra.ProgrammableValidation;
 using RenvaTra.Applications;
 using RenvaTra.InCommon;
 using RenvaTra.ChainReactions;
-using RenvaTra.Transactions;
 using RenvaTra.Modules.AntsGameModules;
 using RenvaTra.Modules.AntsSessionModules;
 using RenvaTra.Modules.AudioModules;
-using RenvaTra.Modules.DynamicContentModules;
 
 
 namespace RenvaTra.Modules.AntsGUIModules

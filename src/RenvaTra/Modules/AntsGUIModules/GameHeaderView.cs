@@ -1,5 +1,4 @@
 using RenvaTra.InCommon;
-using RenvaTra.StoryTellers;
 using UnityEngine.UI;
 using RenvaTra.ProgrammableValidation;
 

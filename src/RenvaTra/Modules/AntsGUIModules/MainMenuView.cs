@@ -4,7 +4,6 @@ using RenvaTra.ProgrammableValidation;
 using RenvaTra.InCommon;
 using RenvaTra.Modules.AntsGameModules;
 using RenvaTra.Modules.AudioModules;
-using RenvaTra.Modules.DynamicContentModules;
 
 namespace RenvaTra.Modules.AntsGUIModules
 {

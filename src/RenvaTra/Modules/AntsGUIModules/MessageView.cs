@@ -1,6 +1,5 @@
 using UnityEngine.UI;
 using RenvaTra.ProgrammableValidation;
-using RenvaTra.StoryTellers;
 using RenvaTra.InCommon;
 using RenvaTra.Modules.AntsGameModules;
 namespace RenvaTra.Modules.AntsGUIModules

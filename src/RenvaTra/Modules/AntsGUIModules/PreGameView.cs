@@ -1,0 +1,9 @@
+namespace RenvaTra.Modules.AntsGUIModules
+{
+    /// <summary>
+    /// Screen shown before a level starts, with no elements of its own.
+    /// </summary>
+    public class PreGameView : View
+    {
+    }
+}

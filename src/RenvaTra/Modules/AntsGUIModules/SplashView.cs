@@ -1,0 +1,9 @@
+namespace RenvaTra.Modules.AntsGUIModules
+{
+    /// <summary>
+    /// Splash screen, with no elements of its own.
+    /// </summary>
+    public class SplashView : View
+    {
+    }
+}

@@ -141,9 +141,12 @@ namespace RenvaTra.Modules.AntsGUIModules
         /// </summary>
         public IEnumerator InTargets_OutRest(List<View> views, bool yieldIn, bool yieldOut)
         {
-            for (int i = 0; i < allViews.Count; i++)
+            // A target kept out of allViews (the backdrop) is visited after the screens.
+            List<View> visited = new List<View>(allViews);
+            visited.AddRange(views.FindAll(target => target != null && allViews.Contains(target) == false));
+            for (int i = 0; i < visited.Count; i++)
             {
-                View view = allViews[i];
+                View view = visited[i];
 
                 if (views.Contains(view))
                 {

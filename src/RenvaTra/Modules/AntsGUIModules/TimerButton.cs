@@ -49,7 +49,7 @@ namespace RenvaTra.Modules.AntsGUIModules
                 button.interactable = true;
                 return;
             }
-            else if (remainingSeconds == previousSeconds)
+            else if (remainingSeconds == previousSeconds && button.interactable == false)
             {
                 return;
             }

@@ -332,6 +332,4 @@ namespace UnityEngine
         public Mesh mesh;
         public Mesh sharedMesh;
     }
-
-    public class AudioListener : Behaviour { }
 }

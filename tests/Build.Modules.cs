@@ -1,9 +1,14 @@
+using System.Collections;
 using System.Collections.Generic;
 using RenvaTra.Applications;
 using RenvaTra.ChainReactions;
 using RenvaTra.Modules;
+using RenvaTra.Modules.AntsSessionModules;
+using RenvaTra.Modules.AntsStoreModules;
 using RenvaTra.Modules.AudioModules;
+using RenvaTra.Modules.StoreModules;
 using UnityEngine;
+using UnityEngine.Purchasing;
 
 namespace Ants.Tests
 {
@@ -13,7 +18,8 @@ namespace Ants.Tests
 
         /// <summary>
         /// Registers fresh module assets under Resources at their types' names; the ones built before
-        /// are disposed, so loaders load the fresh ones.
+        /// are disposed, so loaders load the fresh ones. Session: three levels (stars at 100, 200,
+        /// 300), the base ant "Black" and "Red", sold as "ant.red" by the store.
         /// </summary>
         public static void Modules()
         {
@@ -24,16 +30,38 @@ namespace Ants.Tests
             {
                 audio.database.items.Add(Asset<AudioItem>(name, x => x.clips = new[] { new AudioClip { length = 2f } }));
             }
+            AntsSessionModule session = Module<AntsSessionModule>();
+            for (int i = 0; i < 3; i++) session.levelOrder.Add(Asset<Level>("Level" + i, x => x.sceneName = x.levelSelectTitle = x.name));
+            session.starThresholds = new[] { 100, 200, 300 };
+            PurchasableItem red = Asset<PurchasableItem>("Red", x => { x.id = "ant.red"; x.productType = ProductType.NonConsumable; });
+            foreach (string name in new[] { "Black", "Red" })
+            {
+                session.database.items.Add(Asset<Ant>(name, x =>
+                {
+                    x.music = x.voiceDie = x.voiceToggle = x.soundGlide = (AudioItem)audio.database.items[3];
+                    x.purchaseItem = name == "Red" ? red : null;
+                }));
+            }
+            session.baseAnt = (Ant)session.database.items[0];
+            Module<AntsStoreModule>().database.items.Add(red);
         }
 
         /// <summary>
-        /// Loads the module through ApplicationModuleLoader, stepped as a state's chain steps it.
+        /// Steps the routine to its end as a state's chain steps it.
+        /// </summary>
+        public static void Run(IEnumerable routine)
+        {
+            var running = new EnumeratorChainReactionEvent(routine.GetEnumerator(), null);
+            while (!running.CheckComplete()) running.Update();
+        }
+
+        /// <summary>
+        /// Loads the module through ApplicationModuleLoader.
         /// </summary>
         public static T Load<T>() where T : ApplicationModule
         {
             T module = null;
-            var loading = new EnumeratorChainReactionEvent(new ApplicationModuleLoader<T>(typeof(T).Name, x => module = x, null, null).GetEnumerator(), null);
-            while (!loading.CheckComplete()) loading.Update();
+            Run(new ApplicationModuleLoader<T>(typeof(T).Name, x => module = x, null, null));
             return module;
         }
 

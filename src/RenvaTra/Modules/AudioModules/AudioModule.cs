@@ -67,37 +67,37 @@ namespace RenvaTra.Modules.AudioModules
 
         public bool Play(string name, float fadeInTime = 0f, float startAudioAt = 0f, float volume = 1f)
         {
-            return Start(name, false, false, null, null, -1, fadeInTime, startAudioAt, volume);
+            return PlayItem(name, false, false, null, null, -1, fadeInTime, startAudioAt, volume);
         }
 
         public bool PlayAt(string name, Vector3 position, float fadeInTime = 0f, float startAudioAt = 0f, float volume = 1f)
         {
-            return Start(name, false, false, position, null, -1, fadeInTime, startAudioAt, volume);
+            return PlayItem(name, false, false, position, null, -1, fadeInTime, startAudioAt, volume);
         }
 
         public bool PlayAt(string name, Transform trackedTarget, float fadeInTime = 0f, float startAudioAt = 0f, float volume = 1f)
         {
-            return Start(name, false, false, trackedTarget.position, trackedTarget, -1, fadeInTime, startAudioAt, volume);
+            return PlayItem(name, false, false, trackedTarget.position, trackedTarget, -1, fadeInTime, startAudioAt, volume);
         }
 
         public bool PlayScheduled(string name, double time, float fadeInTime = 0f, float startAudioAt = 0f, float volume = 1f)
         {
-            return Start(name, false, false, null, null, time, fadeInTime, startAudioAt, volume);
+            return PlayItem(name, false, false, null, null, time, fadeInTime, startAudioAt, volume);
         }
 
         public bool PlaySingleInstance(string name, bool interrupt = false, float fadeInTime = 0f, float startAudioAt = 0f, float volume = 1f)
         {
-            return Start(name, true, interrupt, null, null, -1, fadeInTime, startAudioAt, volume);
+            return PlayItem(name, true, interrupt, null, null, -1, fadeInTime, startAudioAt, volume);
         }
 
         public bool PlaySingleInstanceAt(string name, Vector3 position, bool interrupt = false, float fadeInTime = 0f, float startAudioAt = 0f, float volume = 1f)
         {
-            return Start(name, true, interrupt, position, null, -1, fadeInTime, startAudioAt, volume);
+            return PlayItem(name, true, interrupt, position, null, -1, fadeInTime, startAudioAt, volume);
         }
 
         public bool PlayScheduledSingleInstance(string name, double scheduleTime, bool interrupt = false, float fadeInTime = 0f, float startAudioAt = 0f, float volume = 1f)
         {
-            return Start(name, true, interrupt, null, null, scheduleTime, fadeInTime, startAudioAt, volume);
+            return PlayItem(name, true, interrupt, null, null, scheduleTime, fadeInTime, startAudioAt, volume);
         }
 
         public bool Stop(string name, float fadeOutTime = 0f)
@@ -203,7 +203,7 @@ namespace RenvaTra.Modules.AudioModules
 
         #endregion
 
-        bool Start(string name, bool single, bool interrupt, Vector3? position, Transform target, double scheduleAt, float fadeInTime, float startAudioAt, float volume)
+        bool PlayItem(string name, bool single, bool interrupt, Vector3? position, Transform target, double scheduleAt, float fadeInTime, float startAudioAt, float volume)
         {
             AudioItem item;
             if (!audioItems.TryGetValue(name, out item) || item.clips.Length == 0)

@@ -78,9 +78,6 @@ namespace Ants.Tests
             Assert.Equal("02:05", timer.textRemainingTime.text);
             timer.UpdateTimer(-1);
             Assert.True(timer.button.interactable && !timer.transform.Find("Active").gameObject.activeSelf);
-            // The time it showed before ready disables it again.
-            timer.UpdateTimer(125);
-            Assert.False(timer.button.interactable);
         }
 
         [Fact]

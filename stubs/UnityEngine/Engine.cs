@@ -334,6 +334,4 @@ namespace UnityEngine
         public Mesh mesh;
         public Mesh sharedMesh;
     }
-
-    public class AudioListener : Behaviour { }
 }

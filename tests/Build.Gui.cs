@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using RenvaTra.AnimatorStateMachines;
 using RenvaTra.Modules.AntsGUIModules;
+using RenvaTra.Modules.AntsSessionModules;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -42,9 +43,10 @@ namespace Ants.Tests
         /// <summary>
         /// Registers the SceneGUI scene: a GUIRoot named like it over every view, all shown, each with
         /// its animator states "#in" and "#out"; the backdrop's "#mainMenu" and "#levelSelect" count
-        /// as in too. The ticking text counts for 1 s.
+        /// as in too. The ticking text counts for 1 s. The ants go to the ant buttons and, with their
+        /// music, to the tracks.
         /// </summary>
-        public static void GuiScene()
+        public static void GuiScene(params Ant[] ants)
         {
             StandIn.RegisterScene("SceneGUI", () =>
             {
@@ -68,6 +70,13 @@ namespace Ants.Tests
                 }
                 root.GetComponentInChildren<DiscoView>().defaultTrack = root.GetComponentInChildren<TrackButton>();
                 root.GetComponentInChildren<MainMenuView>().dynamicContentTexture = new Texture2D(2, 2);
+                for (int i = 0; i < ants.Length; i++)
+                {
+                    root.GetComponentsInChildren<AntButton>(true)[i].ant = ants[i];
+                    TrackButton track = root.GetComponentsInChildren<TrackButton>(true)[i];
+                    track.song = ants[i].music;
+                    track.antNeeded = ants[i];
+                }
                 typeof(TickingText).GetField("duration", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(root.GetComponentInChildren<TickingText>(), 1f);
             });
         }

@@ -19,14 +19,14 @@ namespace Ants.Tests
         /// <summary>
         /// Registers fresh module assets under Resources at their types' names; the ones built before
         /// are disposed, so loaders load the fresh ones. Session: three levels (stars at 100, 200,
-        /// 300), the base ant "Black" and "Red", sold as "ant.red" by the store.
+        /// 300), the base ant "Black" and "Red" (its music "Song"), sold as "ant.red" by the store.
         /// </summary>
         public static void Modules()
         {
             modules.ForEach(x => x.Dispose());
             modules.Clear();
             AudioModule audio = Module<AudioModule>();
-            foreach (string name in new[] { "ButtonClick", "UnPause", "LevelStart", "Music", "Voice" })
+            foreach (string name in new[] { "ButtonClick", "UnPause", "LevelStart", "Music", "Voice", "Song" })
             {
                 audio.database.items.Add(Asset<AudioItem>(name, x => x.clips = new[] { new AudioClip { length = 2f } }));
             }
@@ -39,6 +39,7 @@ namespace Ants.Tests
                 session.database.items.Add(Asset<Ant>(name, x =>
                 {
                     x.music = x.voiceDie = x.voiceToggle = x.soundGlide = (AudioItem)audio.database.items[3];
+                    x.music = (AudioItem)audio.database.items[name == "Red" ? 5 : 3];
                     x.purchaseItem = name == "Red" ? red : null;
                 }));
             }

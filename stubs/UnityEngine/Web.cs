@@ -72,7 +72,8 @@ namespace UnityEngine
         {
             byte[] data = bytes;
             bool png = data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P' && data[2] == (byte)'N' && data[3] == (byte)'G';
-            texture.Resize(png ? BigEndian(data, 16) : 8, png ? BigEndian(data, 20) : 8);
+            texture.width = png ? BigEndian(data, 16) : 8;
+            texture.height = png ? BigEndian(data, 20) : 8;
         }
 
         static int BigEndian(byte[] data, int at)

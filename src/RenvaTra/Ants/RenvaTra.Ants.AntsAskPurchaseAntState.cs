@@ -1,5 +1,6 @@
 using System.Collections;
 
+using RenvaTra.Applications;
 using RenvaTra.Modules.AntsSessionModules;
 using RenvaTra.Modules.AntsStoreModules;
 using RenvaTra.Modules.AudioModules;

@@ -82,7 +82,13 @@ namespace UnityEngine.Purchasing
     /// <summary>
     /// The store's texts for a product; the stand-in's store has none.
     /// </summary>
-    public class ProductMetadata { }
+    /// <summary>
+    /// The store configures no prices here, so the price string is empty.
+    /// </summary>
+    public class ProductMetadata
+    {
+        public string localizedPriceString { get; internal set; } = "";
+    }
 
     public class Product
     {

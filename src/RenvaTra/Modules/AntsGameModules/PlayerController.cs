@@ -53,7 +53,11 @@ namespace RenvaTra.Modules.AntsGameModules
         public bool graceJumpAllowed { get { return Time.time - leftGroundAt < graceJumpTime; } }
 
         readonly ChainReaction chainReaction = new ChainReaction();
-        PlayerState state;
+
+        /// <summary>
+        /// The state whose sequence runs; idle only from a reset until the first press.
+        /// </summary>
+        public PlayerState state { get; private set; }
         AntVisual visual;
         AntVisual visualPrefab;
         float leftGroundAt;

@@ -12,6 +12,9 @@ using Xunit;
 
 namespace Ants.Tests;
 
+/// <summary>
+/// Jobs A-C of issue 2 and the framework rules they rest on.
+/// </summary>
 public class FrameworkTests : WorldTest
 {
     static string log;
@@ -20,7 +23,7 @@ public class FrameworkTests : WorldTest
     {
         SceneRoot root; ApplicationModule mod;
         public bool begun, inf;
-        public override void Begin() { begun = root && mod; }
+        public override void Begin() => begun = root && mod;
         public override IEnumerable PreloadRoutine()
         {
             while (inf) yield return null;
@@ -31,18 +34,18 @@ public class FrameworkTests : WorldTest
 
     class Mod : ApplicationModule
     {
-        public int loads; public override void OnLoadComplete() { loads++; }
+        public int loads; public override void OnLoadComplete() => loads++;
     }
 
-    class Root : SceneRoot { protected override void OnValidateSceneRoot(OperationResultHandler h) { log += name; } }
+    class Root : SceneRoot { protected override void OnValidateSceneRoot(OperationResultHandler h) => log += name; }
 
     class Ev : ChainReactionEvent
     {
         public string id; public bool done;
-        public override void Begin() { log += "b" + id; }
-        public override void Update() { log += "u" + id; }
-        public override void End() { log += "e" + id; }
-        public override bool CheckComplete() { return done; }
+        public override void Begin() => log += "b" + id;
+        public override void Update() => log += "u" + id;
+        public override void End() => log += "e" + id;
+        public override bool CheckComplete() => done;
     }
 
     static void Run(IEnumerable e)
@@ -75,8 +78,8 @@ public class FrameworkTests : WorldTest
         var m = new ApplicationStateMachine(); St a = new St(), b = new St();
         m.ChangeState(a);
         int n = 0; while (m.currentState is ApplicationLoadState && n++ < 50) m.Update();
-        Assert.True(m.currentState == a && a.begun && n > 1);
-        m.ChangeState(b); // all loaded: no load state
+        Assert.True(m.currentState == a && a.begun && a.hasBeenPreloaded && n > 1);
+        m.ChangeState(b);
         Assert.True(m.currentState == b && b.begun);
         Assert.Equal("Infinite Load Error", Assert.Throws<Exception>(() => m.ChangeState(new St { inf = true })).Message);
     }
@@ -87,7 +90,7 @@ public class FrameworkTests : WorldTest
         var a = new ScriptableObject();
         object got = null;
         var errs = new List<string>();
-        void Load<T>(string path) where T : class => Run(new ResourceLoader<T>(path, x => got = x, x => errs.Add(x.message), null));
+        void Load<T>(string p) where T : class => Run(new ResourceLoader<T>(p, x => got = x, x => errs.Add(x.message), null));
         StandIn.RegisterResource("rl", a);
         Load<ScriptableObject>("rl");
         StandIn.RegisterResource("rl", new ScriptableObject());
@@ -95,7 +98,7 @@ public class FrameworkTests : WorldTest
         Assert.Same(a, got);
         Load<Mod>("rl");
         Assert.StartsWith("## AWKWARD", errs[0]);
-        Load<Mod>("rl-none");
+        Load<Mod>("rl0");
         Assert.StartsWith("Load Failed", errs[^1]);
     }
 
@@ -107,7 +110,7 @@ public class FrameworkTests : WorldTest
         StandIn.RegisterScene("SB", () => new GameObject("SB", typeof(SceneRoot)));
         SceneRoot got = null;
         Run(new SceneLoader<SceneRoot>("SB", true, x => got = x, null, null));
-        Assert.True(got != null && got != old && got.name == "SB");
+        Assert.True(got != old && got.name == "SB");
     }
 
     [Fact]
@@ -133,12 +136,10 @@ public class FrameworkTests : WorldTest
     public void ChangeStateCallsBackOnceAfterAll()
     {
         AnimatorStateMachine p = Asm(null, 0, "jump"), c = Asm(p, 0, "jump", "run");
-        int n = 0;
-        p.ChangeState("jump", () => n++);
+        int n = 0; p.ChangeState("jump", () => n++);
         StandIn.Frame(); c.animator.Play("run"); StandIn.Frames(2);
         Assert.True(n == 0 && !c.busy && p.busy);
-        StandIn.Frames(70);
-        Assert.Equal(1, n);
+        StandIn.Frames(70); Assert.Equal(1, n);
         p.ChangeState("none", () => n++);
         Assert.Equal(2, n);
     }
@@ -147,12 +148,9 @@ public class FrameworkTests : WorldTest
     public void StuckLayerTimesOutOrIsForced()
     {
         var m = Asm(null, 1, "fly"); // triggers act on layer 0 only
-        int n = 0;
-        m.ChangeState("fly", () => n++);
-        StandIn.Frames(9, 1f);
-        Assert.Equal(0, n);
-        StandIn.Frame(1f);
-        Assert.True(n == 1 && !m.busy);
+        int n = 0; m.ChangeState("fly", () => n++);
+        StandIn.Frames(9, 1f); Assert.Equal(0, n);
+        StandIn.Frame(1f); Assert.True(n == 1 && !m.busy);
         m.ChangeState("fly", () => n++); m.ForceCompleteAll();
         Assert.True(n == 2 && m.animator.GetCurrentAnimatorStateInfo(1).shortNameHash == Animator.StringToHash("fly"));
         m.animator.Play("x", 1); m.ChangeState("fly", () => n++); m.ForceCancelAll();
@@ -161,7 +159,7 @@ public class FrameworkTests : WorldTest
     }
 
     [Fact]
-    public void ChainRunsInOrderAndSurvivesChangesFromInside()
+    public void ChainRunsInOrderAndSafelyFromInside()
     {
         log = "";
         var c = new ChainReaction();
@@ -177,7 +175,7 @@ public class FrameworkTests : WorldTest
     }
 
     static IEnumerable Inner() { yield return 2; yield return 3; }
-    static IEnumerator Outer() { yield return 1; yield return Inner(); yield return new object[] { 4 }.GetEnumerator(); }
+    static IEnumerator Outer() { yield return 1; yield return Inner(); yield return new[] { 4 }.GetEnumerator(); }
 
     [Fact]
     public void EnumeratorStepsIntoNestedRoutines()

@@ -28,11 +28,11 @@ namespace Ants.Tests
         /// </summary>
         static readonly string[] views =
         {
-            "SplashView", "WaitingForConnectionView", "PreGameView", "ResultView", "LoadingView", "BackdropView Hero/Translate",
+            "SplashView", "WaitingForConnectionView", "PreGameView", "LoadingView", "ResultView TextScore:T Star1 Star2 Star3 ButtonContinue:B ButtonRetry:B ButtonLevelSelect:B", "BackdropView Hero/Translate",
             "MainMenuView ButtonAudio:BG /On /Off ButtonDynamicWeb:B /Size/Dynamic:I /Size/Predefined:I ButtonLevelSelect:B ButtonPlaylist:B ButtonRestorePurchases:B RootAnts/Ant:NB /Lock RootAnts/Bare:NB RootAnt UnlockedParticle:P ButtonQuickPlay:B /Temp/Text:T",
             "MessageView TextMessage:T ButtonOK:B",
             "AskBuyAntView TextTitle:TL TextDescription:TL TrackTitle:TL TextPrice:T TextUnavailable:TL ButtonYes:B ButtonNo:B",
-            "LevelSelectView ButtonAdLife:MB /Active/TextRemainingTime:T /Inactive ButtonAdMagnet:MB /Active/TextRemainingTime:T /Inactive ButtonBack:B ButtonDisco:B RootLevels/Level:EB /LevelTitle:T /Star1 /Star2 /Star3 TextStarsCollected:T TextStarsTotal:T",
+            "LevelSelectView ButtonAdLife:MB /Active/TextRemainingTime:T /Inactive ButtonAdMagnet:MB /Active/TextRemainingTime:T /Inactive ButtonBack:B ButtonDisco:B RootLevels/Level:EB /LevelTitle:T /Star1 /Star2 /Star3 RootLevels/Level1:EB /LevelTitle:T /Star1 /Star2 /Star3 TextStarsCollected:T TextStarsTotal:T",
             "GameHeaderView HoldButtonBackground:H ButtonPause:B ButtonAudio:BG /On /Off TickingTextPickups:TK ButtonRestart:B",
             "GameTutorialView ButtonInteract:B",
             "PauseView TextLevelTitle:T ButtonLevelSelect:B ButtonRestart:B ButtonResume:B",
@@ -72,7 +72,9 @@ namespace Ants.Tests
                 root.GetComponentInChildren<MainMenuView>().dynamicContentTexture = new Texture2D(2, 2);
                 for (int i = 0; i < ants.Length; i++)
                 {
-                    root.GetComponentsInChildren<AntButton>(true)[i].ant = ants[i];
+                    AntButton button = root.GetComponentsInChildren<AntButton>(true)[i];
+                    button.ant = ants[i];
+                    Add(button.transform, "Lock");
                     TrackButton track = root.GetComponentsInChildren<TrackButton>(true)[i];
                     track.song = ants[i].music;
                     track.antNeeded = ants[i];

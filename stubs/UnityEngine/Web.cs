@@ -28,7 +28,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Fetches its URL for real: a file, or a server on this machine. Its texture takes the size of a
+    /// Fetches its URL for real: a file at once, or a server on this machine. Its texture takes the size of a
     /// PNG image; anything else gives the engine's 8x8 texture.
     /// </summary>
     public class WWW
@@ -41,11 +41,18 @@ namespace UnityEngine
             Uri uri;
             if (Uri.TryCreate(url, UriKind.Absolute, out uri) && uri.IsFile)
             {
-                download = Task.Run(() => File.ReadAllBytes(uri.LocalPath));
+                try
+                {
+                    download = Task.FromResult(File.ReadAllBytes(uri.LocalPath));
+                }
+                catch (Exception e)
+                {
+                    download = Task.FromException<byte[]>(e);
+                }
             }
             else
             {
-                download = client.GetByteArrayAsync(url);
+                download = Task.Run(() => client.GetByteArrayAsync(url));
             }
         }
 

@@ -355,6 +355,7 @@ namespace RenvaTra.Ants
 			// when moving on to level select.
 			session.SetAnt(ant);
 			SynchAntRelativeContent();
+			PlayMusic(ant.music.name);
 		}
 	}
 }

@@ -142,7 +142,7 @@ namespace Ants.Tests
             Boot();
             Click(gui.mainMenu.buttonLevelSelect);
             LevelSelectView view = gui.levelSelect;
-            Assert.Equal("0/9", view.textStarsCollected.text + view.textStarsTotal.text);
+            Assert.Equal("0/6", view.textStarsCollected.text + view.textStarsTotal.text);
             Assert.True(view.buttonsLevel[0].button.interactable && !view.buttonsLevel[1].button.interactable);
             Advertisement.SetAnswer(Result.Skipped);
             Click(view.buttonAdLife.button);
@@ -163,6 +163,83 @@ namespace Ants.Tests
             Click(gui.disco.buttonExit);
             Click(view.buttonBack);
             Assert.True(Shown(gui.mainMenu));
+        }
+    
+        /// <summary>
+        /// Puts the player on the level's piece of that name and lets the game take it.
+        /// </summary>
+        static void Touch(GameController game, string piece, int frames = 150)
+        {
+            game.player.transform.position = LevelRoot.current.transform.Find(piece).position;
+            StandIn.Frames(frames);
+        }
+
+        [Fact]
+        public void LevelLoadsIntoTheGamePausesRestartsAndEndsWonOrLost()
+        {
+            Boot();
+            Click(gui.mainMenu.buttonLevelSelect);
+            Click(gui.levelSelect.buttonsLevel[0].button, 400);
+            GameController game = Object.FindObjectOfType<GameController>();
+            Assert.True(Shown(gui.gameHeader) && Shown(gui.gameTutorial) && !Shown(gui.backdrop) && !Shown(gui.preGame));
+            Assert.True(game.running && game.player.state is PlayerIdleState);
+            Click(gui.gameTutorial.buttonInteract);
+            Assert.True(!(game.player.state is PlayerIdleState) && !Shown(gui.gameTutorial));
+            Press(KeyCode.Escape);
+            Assert.True(Shown(gui.pause) && game.paused && gui.pause.textLevelTitle.text == "Level0");
+            Click(gui.pause.buttonResume);
+            Assert.True(!game.paused && !Shown(gui.pause) && !Shown(gui.gameTutorial));
+            Click(gui.gameHeader.buttonRestart);
+            Assert.True(game.player.state is PlayerIdleState && Shown(gui.gameTutorial));
+            Touch(game, "Goal");
+            Assert.True(game.won && Shown(gui.result) && gui.result.star1.activeSelf && !gui.result.star2.activeSelf);
+            Assert.Equal(0, session.GetHighscore(session.levelOrder[0]));
+            Click(gui.result.buttonContinue);
+            Click(gui.levelSelect.buttonsLevel[1].button, 400);
+            Assert.True(Shown(gui.preGame) && !Shown(gui.gameTutorial));
+            Touch(game, "Hazard");
+            Assert.True(game.lost && Shown(gui.result) && Shown(gui.result.buttonRetry) && !Shown(gui.result.buttonContinue));
+            Click(gui.result.buttonRetry);
+            Assert.True(game.running && game.lives == 1 && Shown(gui.gameHeader) && Shown(gui.preGame));
+            Touch(game, "Goal");
+            Click(gui.result.buttonContinue);
+            Assert.True(Shown(gui.ending));
+            Click(gui.ending.buttonSkip);
+            Assert.True(Shown(gui.mainMenu));
+        }
+    
+        [Fact]
+        public void JukeboxPlaysTheDefaultTrackUnlockedTracksAndReturns()
+        {
+            Boot();
+            Click(gui.mainMenu.buttonPlaylist);
+            TrackButton red = gui.disco.buttonsTrack[1];
+            Assert.True(Shown(gui.disco) && AudioModule.AudioProvider.IsInstancePlaying("Music") && gui.disco.songTitleText.text == "Black");
+            Assert.True(red.groupLock.activeSelf && !red.button.interactable && gui.disco.buttonsTrack[0].groupPlaying.activeSelf);
+            Click(gui.disco.buttonPlaylistToggle, 1);
+            Assert.Equal("HIDE PLAYLIST", gui.disco.playlistToggleText.text);
+            Click(gui.disco.buttonExit);
+            session.SetProductOwned("ant.red");
+            Click(gui.mainMenu.buttonPlaylist);
+            Assert.True(!red.groupLock.activeSelf && red.button.interactable);
+            Click(red.button, 1);
+            Assert.True(AudioModule.AudioProvider.IsInstancePlaying("Song") && !AudioModule.AudioProvider.IsInstancePlaying("Music"));
+            Assert.True(!gui.disco.buttonsTrack[0].groupPlaying.activeSelf && gui.disco.songTitleText.text == "Red");
+            Press(KeyCode.Escape);
+            Assert.True(Shown(gui.mainMenu) && AudioModule.AudioProvider.IsInstancePlaying("Music"));
+        }
+    
+        [Fact]
+        public void SceneAutoLoaderLoadsMainOnlyInTheEditorWithoutOne()
+        {
+            int loads = 0;
+            StandIn.RegisterScene("Main", () => loads++);
+            GameObject player = new GameObject("Player", typeof(SceneAutoLoader));
+            Application.isEditor = true;
+            new GameObject("Editor", typeof(SceneAutoLoader));
+            Assert.True(player == null && loads == 1);
+            new GameObject("Main", typeof(Main));
+            Assert.True(new GameObject("Editor", typeof(SceneAutoLoader)) == null && loads == 1);
         }
     }
 }

@@ -77,7 +77,9 @@ namespace Ants.Tests
                     Add(button.transform, "Lock");
                     TrackButton track = root.GetComponentsInChildren<TrackButton>(true)[i];
                     track.song = ants[i].music;
+                    track.songTitle = ants[i].name;
                     track.antNeeded = ants[i];
+                    Add(track.transform, "LockIcon");
                 }
                 typeof(TickingText).GetField("duration", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(root.GetComponentInChildren<TickingText>(), 1f);
             });

@@ -90,6 +90,7 @@ namespace UnityEngine
             Time.frameCount = 0;
             Input.Clear();
             Application.quitRequested = false;
+            Application.isEditor = false;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Application.openedURL = null;
         }

@@ -46,7 +46,7 @@ namespace RenvaTra.Ants
 
 			EnableButtons();
 
-			while(game.player.state is PlayerIdleState)
+			while(game.running == true && game.player.state is PlayerIdleState)
 			{
 				yield return null;
 			}

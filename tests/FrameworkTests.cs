@@ -137,7 +137,7 @@ public class FrameworkTests : WorldTest
     {
         AnimatorStateMachine p = Asm(null, 0, "jump"), c = Asm(p, 0, "jump", "run");
         int n = 0; p.ChangeState("jump", () => n++);
-        StandIn.Frame(); c.animator.Play("run"); StandIn.Frames(2);
+        StandIn.Frame(); c.animator.CrossFade(Animator.StringToHash("run"), 0); StandIn.Frames(2);
         Assert.True(n == 0 && !c.busy && p.busy);
         StandIn.Frames(70); Assert.Equal(1, n);
         p.ChangeState("none", () => n++);
@@ -153,7 +153,7 @@ public class FrameworkTests : WorldTest
         StandIn.Frame(1f); Assert.True(n == 1 && !m.busy);
         m.ChangeState("fly", () => n++); m.ForceCompleteAll();
         Assert.True(n == 2 && m.animator.GetCurrentAnimatorStateInfo(1).shortNameHash == Animator.StringToHash("fly"));
-        m.animator.Play("x", 1); m.ChangeState("fly", () => n++); m.ForceCancelAll();
+        m.animator.CrossFade(Animator.StringToHash("x"), 0, 1); m.ChangeState("fly", () => n++); m.ForceCancelAll();
         StandIn.Frames(11, 1f);
         Assert.True(n == 2 && !m.busy);
     }

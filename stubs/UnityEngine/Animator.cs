@@ -44,16 +44,10 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) { triggers.Add(StringToHash(name)); }
-        public void ResetTrigger(string name) { triggers.Remove(StringToHash(name)); }
 
         public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = 0)
         {
             layers[layer < 0 ? 0 : layer] = new AnimatorStateInfo { shortNameHash = stateHashName };
-        }
-
-        public void Play(string stateName, int layer = 0)
-        {
-            CrossFade(StringToHash(stateName), 0f, layer);
         }
 
         public void Update(float deltaTime)

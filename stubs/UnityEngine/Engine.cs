@@ -21,7 +21,6 @@ namespace UnityEngine
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.unscaledTime += deltaTime;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
 
             List<MonoBehaviour> behaviours = Engine.Behaviours();
             foreach (MonoBehaviour b in behaviours)
@@ -87,7 +86,6 @@ namespace UnityEngine
             Engine.reset?.Invoke();
             Time.timeScale = 1f;
             Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.unscaledTime = 0f;
-            Time.frameCount = 0;
             Input.Clear();
             Application.quitRequested = false;
             Application.isEditor = false;
@@ -214,7 +212,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
                     object value = f.GetValue(from);
                     if (value is Array) value = ((Array)value).Clone();
                     else if (value != null && f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
@@ -255,8 +253,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static int frameCount { get; internal set; }
-        public static float fixedDeltaTime { get { return deltaTime; } }
     }
 
     public enum KeyCode
@@ -273,31 +269,26 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
         internal static void Press(KeyCode key) { if (held.Add(key)) down.Add(key); }
-        internal static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }
-        internal static void EndFrame() { down.Clear(); up.Clear(); }
+        internal static void Release(KeyCode key) { held.Remove(key); }
+        internal static void EndFrame() { down.Clear(); }
         internal static void Clear() { held.Clear(); EndFrame(); }
     }
-
-    public enum LogType { Error, Assert, Warning, Log, Exception }
 
     /// <summary>
     /// Writes each message to the console, prefixed with its kind.
     /// </summary>
     public static class Debug
     {
-        public static void Log(object message, Object context = null) { Write(LogType.Log, message); }
-        public static void LogWarning(object message, Object context = null) { Write(LogType.Warning, message); }
-        public static void LogError(object message, Object context = null) { Write(LogType.Error, message); }
-        public static void LogException(Exception exception, Object context = null) { Write(LogType.Exception, exception); }
+        public static void Log(object message, Object context = null) { Write("Log", message); }
+        public static void LogWarning(object message, Object context = null) { Write("Warning", message); }
+        public static void LogError(object message, Object context = null) { Write("Error", message); }
 
-        static void Write(LogType type, object message)
+        static void Write(string type, object message)
         {
             Console.WriteLine(type + ": " + message);
         }
@@ -330,9 +321,5 @@ namespace UnityEngine
 
     public class Mesh : Object { }
 
-    public class MeshFilter : Component
-    {
-        public Mesh mesh;
-        public Mesh sharedMesh;
-    }
+    public class MeshFilter : Component { }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
     public class AsyncOperation
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public class ResourceRequest : AsyncOperation
@@ -27,13 +26,6 @@ namespace UnityEngine
             Object asset;
             Engine.resources.TryGetValue(path, out asset);
             return new ResourceRequest { asset = asset, isDone = true };
-        }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object
-        {
-            ResourceRequest request = LoadAsync(path);
-            if (!(request.asset is T)) request.asset = null;
-            return request;
         }
     }
 }

@@ -48,16 +48,16 @@ namespace RenvaTra.Modules.AntsGameModules
         public float currentRunDirection { get; private set; }
 
         /// <summary>
+        /// The state whose sequence runs; idle only from a reset until the first press.
+        /// </summary>
+        public PlayerState state { get; private set; }
+
+        /// <summary>
         /// For graceJumpTime after running off an edge.
         /// </summary>
         public bool graceJumpAllowed { get { return Time.time - leftGroundAt < graceJumpTime; } }
 
         readonly ChainReaction chainReaction = new ChainReaction();
-
-        /// <summary>
-        /// The state whose sequence runs; idle only from a reset until the first press.
-        /// </summary>
-        public PlayerState state { get; private set; }
         AntVisual visual;
         AntVisual visualPrefab;
         float leftGroundAt;

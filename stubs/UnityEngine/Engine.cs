@@ -205,9 +205,9 @@ namespace UnityEngine
         /// Copies the fields the engine serializes: public ones and those marked SerializeField; lists
         /// and arrays into new containers.
         /// </summary>
-        internal static void CopySerialized(object from, object to)
+        internal static void CopySerialized(Component from, Component to)
         {
-            for (Type t = from.GetType(); t != typeof(Component) && t != typeof(ScriptableObject) && t != null; t = t.BaseType)
+            for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {

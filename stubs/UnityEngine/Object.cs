@@ -1,8 +1,6 @@
 // Stand-in for the Unity engine: objects, game objects, components and the transform hierarchy.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -32,13 +30,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            if (original is ScriptableObject)
-            {
-                var copy = (T)Activator.CreateInstance(original.GetType());
-                Engine.CopySerialized(original, copy);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
             GameObject source = original is Component ? ((Component)(Object)original).gameObject : original as GameObject;
             GameObject clone = Engine.Clone(source, null);
             clone.name = source.name + "(Clone)";
@@ -159,13 +150,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (Component c in components) if (c is T) list.Add((T)(object)c);
-            return list.ToArray();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             T[] all = GetComponentsInChildren<T>(includeInactive);
@@ -192,11 +176,9 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public bool CompareTag(string value) { return gameObject.CompareTag(value); }
@@ -218,7 +200,7 @@ namespace UnityEngine
     /// Position, rotation and scale in a parent-child hierarchy. World position adds up the local
     /// positions; rotation and scale are kept but do not transform positions.
     /// </summary>
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -272,7 +254,5 @@ namespace UnityEngine
             }
             return current;
         }
-
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
 }

@@ -23,11 +23,7 @@ namespace RenvaTra.Ants
 		protected override IEnumerable Sequence()
 		{
 			// Stars are counted as the level select counts them.
-			int stars = 0;
-			for(int index = 0; index < session.levelOrder.Count; ++index)
-			{
-				stars += session.GetStars(session.GetHighscore(session.levelOrder[index]));
-			}
+			int stars = StarsCollected();
 
 			gui.disco.textStarsCollected.text = stars.ToString();
 			gui.disco.textStarsTotal.text = string.Format("/{0}", session.levelOrder.Count * 3);

@@ -64,11 +64,7 @@ namespace RenvaTra.Ants
 		/// </summary>
 		void SynchProgress()
 		{
-			int stars = 0;
-			for (int index = 0; index < session.levelOrder.Count; ++index)
-			{
-				stars += session.GetStars(session.GetHighscore(session.levelOrder[index]));
-			}
+			int stars = StarsCollected();
 
 			gui.levelSelect.textStarsCollected.text = stars.ToString();
 			gui.levelSelect.textStarsTotal.text = string.Format("/{0}", session.levelOrder.Count * 3);

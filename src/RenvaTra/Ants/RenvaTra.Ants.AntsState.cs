@@ -51,6 +51,20 @@ namespace RenvaTra.Ants
 		}
 
 		/// <summary>
+		/// The stars of every level's highscore, added up.
+		/// </summary>
+		protected int StarsCollected()
+		{
+			int stars = 0;
+			for(int index = 0; index < session.levelOrder.Count; ++index)
+			{
+				stars += session.GetStars(session.GetHighscore(session.levelOrder[index]));
+			}
+
+			return stars;
+		}
+
+		/// <summary>
 		/// Plays the music as its single instance, stopping the one before; music already playing goes
 		/// on.
 		/// </summary>

@@ -179,7 +179,10 @@ namespace Ants.Tests
         {
             Boot();
             Click(gui.mainMenu.buttonLevelSelect);
-            Click(gui.levelSelect.buttonsLevel[0].button, 400);
+            Click(gui.levelSelect.buttonsLevel[0].button, 0);
+            while (!Shown(gui.gameHeader)) StandIn.Frame();
+            Press(KeyCode.Escape);
+            Click(gui.pause.buttonResume);
             GameController game = Object.FindObjectOfType<GameController>();
             Assert.True(Shown(gui.gameHeader) && Shown(gui.gameTutorial) && !Shown(gui.backdrop) && !Shown(gui.preGame));
             Assert.True(game.running && game.player.state is PlayerIdleState);
@@ -200,7 +203,7 @@ namespace Ants.Tests
             Touch(game, "Hazard");
             Assert.True(game.lost && Shown(gui.result) && Shown(gui.result.buttonRetry) && !Shown(gui.result.buttonContinue));
             Click(gui.result.buttonRetry);
-            Assert.True(game.running && game.lives == 1 && Shown(gui.gameHeader) && Shown(gui.preGame));
+            Assert.True(game.running && game.lives == 1 && Shown(gui.gameHeader) && Shown(gui.preGame) && !Shown(gui.backdrop));
             Touch(game, "Goal");
             Click(gui.result.buttonContinue);
             Assert.True(Shown(gui.ending));

@@ -23,7 +23,8 @@ namespace RenvaTra.Ants
 
 		protected override IEnumerable Sequence()
 		{
-			yield return this.LoadOrGetScene<GameController>("SceneGame", true, (x) => { game = x; });
+			// The game stays paused, and input unread, until the header has come in.
+			yield return this.LoadOrGetScene<GameController>("SceneGame", true, (x) => { game = x; game.paused = true; });
 
 			SynchToggleAudio();
 			pickupsShown = game.pickupsCollected;
@@ -38,6 +39,9 @@ namespace RenvaTra.Ants
 			{
 				views.Add(intro);
 			}
+
+			// Disable backdrop, which the result view brings in before a retry.
+			gui.backdrop.gameObject.SetActive(false);
 
 			// Activate game header G.U.I. without the backdrop.
 			yield return gui.InTargets_OutRest(views, true, false);

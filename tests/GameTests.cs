@@ -117,6 +117,16 @@ namespace Ants.Tests
             StandIn.Frames(25);
             Press(3);
             Assert.True(P.velocity.y > 0 && game.running);
+
+            // Knocked back right into the wall while running left, once control is back: a press leaps.
+            P.noControllAfterDamageTime = .1f;
+            P.SetCurrentRunDirection(-1, false);
+            At = new Vector3(18.5f, 0);
+            P.ChangeState(new PlayerDamageState());
+            StandIn.Frames(8);
+            Press();
+            StandIn.Frames(5);
+            Assert.True(P.state is PlayerJumpState && P.currentRunDirection == 1);
         }
 
         [Theory]

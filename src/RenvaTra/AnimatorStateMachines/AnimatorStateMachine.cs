@@ -55,7 +55,7 @@ namespace RenvaTra.AnimatorStateMachines
         smLayers.Add(new AnimatorStateMachineLayer
         {
           sm = this,
-          layer = smLayers.Count - 1,
+          layer = smLayers.Count,
         });
       }
 

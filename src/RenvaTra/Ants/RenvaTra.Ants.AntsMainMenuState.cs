@@ -47,8 +47,6 @@ namespace RenvaTra.Ants
 				}
 			}
 
-			previouslyBoughtAnything = boughtAnything;
-
 			// Synch ant related texts and animation.
 			SynchAntRelativeContent();
 
@@ -234,9 +232,9 @@ namespace RenvaTra.Ants
 		{
 			if(string.IsNullOrEmpty(wwwDynamicTexture.error) == true)
 			{
-				if(wwwDynamicTexture.texture != null)
+				Texture2D texture = wwwDynamicTexture.texture;
+				if(texture != null)
 				{
-					Texture2D texture = wwwDynamicTexture.texture;
 					// An 8×8 texture is treated as having no usable image, and the predefined
 					// content is kept.
 					if(texture.width != 8 || texture.height != 8)
@@ -250,6 +248,7 @@ namespace RenvaTra.Ants
 						// so this copy is destroyed to avoid leaking it.
 						GameObject.Destroy(texture);
 						dynamicPictureDownloaded = true;
+						previouslyBoughtAnything = BoughtAnything();
 					}
 					else
 					{

@@ -16,7 +16,7 @@ namespace RenvaTra.Modules.AntsGUIModules
         GameObject groupInactive;
         public Text textRemainingTime;
 
-        int previousSeconds;
+        int previousSeconds = -1;
 
         protected override void OnValidation(OperationResultHandler pResultHandler)
         {

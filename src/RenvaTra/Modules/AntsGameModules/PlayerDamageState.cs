@@ -9,8 +9,9 @@ namespace RenvaTra.Modules.AntsGameModules
 		public PlayerDamageState() { }
 
 		/// <summary>
-		/// Two phases: the rising knockback arc, which ends at the apex or on a ceiling, then a
-		/// descent, which ends on landing or when the no-control time runs out.
+		/// Two phases: the rising knockback arc, which ends at the apex or on a ceiling, or leaves
+		/// the state for a wall jump, then a descent, which ends on landing or when the no-control
+		/// time runs out.
 		/// </summary>
 		protected override IEnumerable Sequence()
 		{
@@ -24,7 +25,7 @@ namespace RenvaTra.Modules.AntsGameModules
 			while (controller.velocity.y > 0 && !controller.controller.collisions.above) {
 				noControllTime -= Time.deltaTime;
 
-				bool collisionRunDirection = controller.damageJumpVelocity.x < 0
+				bool collisionRunDirection = baseVelocityX < 0
 					? controller.controller.collisions.left 
 					: controller.controller.collisions.right;
 
@@ -52,13 +53,13 @@ namespace RenvaTra.Modules.AntsGameModules
 							controller.SetCurrentRunDirection(-controller.currentRunDirection, animated: false);
 							controller.WallJump(controller.velocity);
 
-							break;
+							yield break;
 						}
 
 						if (controller.velocity.y <= 0) {
 							controller.WallSlide();
 
-							break;
+							yield break;
 						}
 					}
 				}

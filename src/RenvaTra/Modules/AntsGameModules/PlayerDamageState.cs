@@ -10,8 +10,8 @@ namespace RenvaTra.Modules.AntsGameModules
 
 		/// <summary>
 		/// Two phases: the rising knockback arc, which ends at the apex or on a ceiling, or leaves
-		/// the state for a wall jump, then a descent, which ends on landing or when the no-control
-		/// time runs out.
+		/// the state for a wall jump or slide, then a descent, which ends on landing or when the
+		/// no-control time runs out.
 		/// </summary>
 		protected override IEnumerable Sequence()
 		{

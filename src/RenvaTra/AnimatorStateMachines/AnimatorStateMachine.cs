@@ -34,12 +34,12 @@ namespace RenvaTra.AnimatorStateMachines
     /// <summary>
     /// Do a state check on the base layer. Useful for bodyblocking to a specific state.
     /// </summary>
-    /// <param name="pHash"></param>
+    /// <param name="pStateName"></param>
     /// <returns></returns>
-    public bool IsInState(string pHash)
+    public bool IsInState(string pStateName)
     {
       // Compares short-name hashes on layer 0 only, so pass the bare state name.
-      int hash = Animator.StringToHash(pHash);
+      int hash = Animator.StringToHash(pStateName);
       int currentStateHash = animator.GetCurrentAnimatorStateInfo(0).shortNameHash;
       return hash.Equals(currentStateHash);
     }

@@ -21,18 +21,18 @@ namespace RenvaTra.Modules.AntsGUIModules
         {
             button = GetElement<Button>();
             textTitle = GetElement<Text>("*/LevelTitle");
-            Transform transform;
-            if ((transform = GetElement<Transform>("*/Star1")) != null)
+            Transform child;
+            if ((child = GetElement<Transform>("*/Star1")) != null)
             {
-                star1 = transform.gameObject;
+                star1 = child.gameObject;
             }
-            if ((transform = GetElement<Transform>("*/Star2")) != null)
+            if ((child = GetElement<Transform>("*/Star2")) != null)
             {
-                star2 = transform.gameObject;
+                star2 = child.gameObject;
             }
-            if ((transform = GetElement<Transform>("*/Star3")) != null)
+            if ((child = GetElement<Transform>("*/Star3")) != null)
             {
-                star3 = transform.gameObject;
+                star3 = child.gameObject;
             }
         }
 

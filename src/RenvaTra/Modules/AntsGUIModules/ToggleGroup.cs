@@ -12,16 +12,16 @@ namespace RenvaTra.Modules.AntsGUIModules
         GameObject groupOff;
         protected override void OnValidation(OperationResultHandler pResultHandler)
         {
-            Transform transform;
+            Transform child;
 
-            if ((transform = GetElement<Transform>("*/On")) != null)
+            if ((child = GetElement<Transform>("*/On")) != null)
             {
-                groupOn = transform.gameObject;
+                groupOn = child.gameObject;
             }
 
-            if ((transform = GetElement<Transform>("*/Off")) != null)
+            if ((child = GetElement<Transform>("*/Off")) != null)
             {
-                groupOff = transform.gameObject;
+                groupOff = child.gameObject;
             }
         }
 

@@ -34,23 +34,23 @@ namespace RenvaTra.Modules.AntsGUIModules
             // The label is set from the serialized songTitle during validation, not when the track
             // is played.
             songTitleText.text = songTitle;
-            Transform transform;
+            Transform child;
             // Each state group is optional and stays null if its child is missing.
-            if ((transform = GetElement<Transform>("*/LockIcon")) != null)
+            if ((child = GetElement<Transform>("*/LockIcon")) != null)
             {
-                groupLock = transform.gameObject;
+                groupLock = child.gameObject;
             }
-            if ((transform = GetElement<Transform>("*/Play")) != null)
+            if ((child = GetElement<Transform>("*/Play")) != null)
             {
-                groupPlay = transform.gameObject;
+                groupPlay = child.gameObject;
             }
-            if ((transform = GetElement<Transform>("*/Playing")) != null)
+            if ((child = GetElement<Transform>("*/Playing")) != null)
             {
-                groupPlaying = transform.gameObject;
+                groupPlaying = child.gameObject;
             }
-            if ((transform = GetElement<Transform>("*/Glow")) != null)
+            if ((child = GetElement<Transform>("*/Glow")) != null)
             {
-                groupGlow = transform.gameObject;
+                groupGlow = child.gameObject;
             }
         }
     }

@@ -123,7 +123,7 @@ namespace RenvaTra.Ants
 			}
 
 			// Instantiate new ant.
-			gui.backdrop.currentAnt = GameObject.Instantiate(session.selectedAnt.visual) as AntVisual;
+			gui.backdrop.currentAnt = GameObject.Instantiate(session.selectedAnt.visual);
 			gui.backdrop.currentAnt.SetWingsActive(false);
 
 			// Configure ant attachment and position.
@@ -320,7 +320,7 @@ namespace RenvaTra.Ants
 		}
 
 
-		System.Collections.IEnumerable ExitToLevelSelectSequence()
+		IEnumerable ExitToLevelSelectSequence()
 		{
 			bool animating = true;
 			// The flag is set but never waited on, so the state changes once the GUI has animated

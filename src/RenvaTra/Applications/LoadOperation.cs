@@ -52,7 +52,7 @@ namespace RenvaTra.Applications
 
     public override string ToString()
     {
-      return string.Format("LoadOperation " + GetType().Name);
+      return "LoadOperation " + GetType().Name;
     }
 
     /// <summary>

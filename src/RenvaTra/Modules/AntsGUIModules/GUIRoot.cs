@@ -191,7 +191,7 @@ namespace RenvaTra.Modules.AntsGUIModules
         /// Builds the out callback: the screen is deactivated only after its "#out" state
         /// completes.
         /// </summary>
-        System.Action OnViewOut(View view, bool yieldOut)
+        Action OnViewOut(View view, bool yieldOut)
         {
             return () =>
             {
@@ -217,7 +217,6 @@ namespace RenvaTra.Modules.AntsGUIModules
         {
             float gridLength = Mathf.Sqrt(allViews.Count);
             int width = Mathf.CeilToInt(gridLength);
-            int height = Mathf.FloorToInt(gridLength);
 
             backdrop.transform.position = Vector3.zero;
             for (int i = 0; i < allViews.Count; i++)

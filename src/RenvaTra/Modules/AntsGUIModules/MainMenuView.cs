@@ -57,7 +57,7 @@ namespace RenvaTra.Modules.AntsGUIModules
             imageDynamicContent = GetElement<Image>("*/ButtonDynamicWeb/Size/Dynamic");
             imagePredefinedContent = GetElement<Image>("*/ButtonDynamicWeb/Size/Predefined");
             // The texture comes from the inspector, so it is checked rather than searched for.
-            this.AssertNotNull<Texture>(dynamicContentTexture, "dynamicContentTexture");
+            this.AssertNotNull(dynamicContentTexture, "dynamicContentTexture");
 
             particleUnlockAnt = GetElement<ParticleSystem>("*/UnlockedParticle");
 

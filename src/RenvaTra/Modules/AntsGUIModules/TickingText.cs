@@ -51,7 +51,7 @@ namespace RenvaTra.Modules.AntsGUIModules
         /// Clearing first cancels any tick still running, so two ticks never write the label at
         /// once.
         /// </summary>
-        public void Tick(int from, int to, System.Func<bool> skip)
+        public void Tick(int from, int to, Func<bool> skip)
         {
             chainReaction.Clear();
             chainReaction.AddEnumerable(TickSequence(from, to, null, skip));

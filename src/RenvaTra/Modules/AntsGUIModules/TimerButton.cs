@@ -23,16 +23,16 @@ namespace RenvaTra.Modules.AntsGUIModules
             button = GetElement<Button>();
             textRemainingTime = GetElement<Text>("*/Active/TextRemainingTime");
 
-            Transform transform;
+            Transform child;
 
-            if ((transform = GetElement<Transform>("*/Active")) != null)
+            if ((child = GetElement<Transform>("*/Active")) != null)
             {
-                groupActive = transform.gameObject;
+                groupActive = child.gameObject;
             }
 
-            if ((transform = GetElement<Transform>("*/Inactive")) != null)
+            if ((child = GetElement<Transform>("*/Inactive")) != null)
             {
-                groupInactive = transform.gameObject;
+                groupInactive = child.gameObject;
             }
         }
 
@@ -56,9 +56,8 @@ namespace RenvaTra.Modules.AntsGUIModules
 
             button.interactable = false;
 
-            // remainingSeconds / 60 is already integer division. For example, 125 gives min 2 and
-            // sec 5, shown as "02:05".
-            int min = Mathf.FloorToInt(remainingSeconds / 60);
+            // For example, 125 gives min 2 and sec 5, shown as "02:05".
+            int min = remainingSeconds / 60;
             int sec = remainingSeconds - min * 60;
 
             textRemainingTime.text = string.Format("{0}:{1}", min.ToString("d2"), sec.ToString("d2"));

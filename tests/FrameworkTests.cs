@@ -13,7 +13,7 @@ using Xunit;
 namespace Ants.Tests
 {
     /// <summary>
-    /// Jobs A-C of issue 2 and the framework rules they rest on.
+    /// The framework: state changes, loaders, animator state machines, chains and validation.
     /// </summary>
     public class FrameworkTests : WorldTest
     {

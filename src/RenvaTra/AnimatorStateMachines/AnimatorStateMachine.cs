@@ -258,7 +258,7 @@ namespace RenvaTra.AnimatorStateMachines
     /// <summary>
     /// Shared between calls, so an action must not start another recursive action on this machine.
     /// </summary>
-    private Stack<AnimatorStateMachine> foldoutRecursiveStack = new Stack<AnimatorStateMachine>(128);
+    private Stack<AnimatorStateMachine> recursionStack = new Stack<AnimatorStateMachine>(128);
 
     /// <summary>
     /// Uses a stack to iterate down child state machines.
@@ -268,16 +268,16 @@ namespace RenvaTra.AnimatorStateMachines
     {
       // Visits the parent before its children, and children in reverse list order because they are
       // popped from a stack. A cycle in asmChildren would never end.
-      foldoutRecursiveStack.Push(this);
+      recursionStack.Push(this);
 
-      while(foldoutRecursiveStack.Count > 0)
+      while(recursionStack.Count > 0)
       {
-        AnimatorStateMachine machine = foldoutRecursiveStack.Pop();
+        AnimatorStateMachine machine = recursionStack.Pop();
         pAction(machine);
 
         for(int i = 0; i < machine.asmChildren.Count; i++)
         {
-          foldoutRecursiveStack.Push(machine.asmChildren[i]);
+          recursionStack.Push(machine.asmChildren[i]);
         }
       }
     }

@@ -1,6 +1,5 @@
 using System.Collections;
 using RenvaTra.Applications;
-using RenvaTra.Modules.AntsGameModules;
 using RenvaTra.Modules.AntsGUIModules;
 using RenvaTra.Modules.AntsSessionModules;
 using RenvaTra.Modules.AudioModules;
